@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IInterractible {
+
+	event System.Action<IInterractible> OnDeath;
+
+	GameObject ReturnGameObject ();
+}
