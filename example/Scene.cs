@@ -15,6 +15,7 @@ public static class Scene
         Cars.Clear();
         GameObject ground = Box(new GameObject("Ground"), new Vector3(1000, 1, 1000), false);
         ground.tag = "Ground";
+        ground.layer = 0;
         ground.transform.position = new Vector3(0, -1, 0);
         GameObject player = Player();
 
@@ -121,6 +122,7 @@ public static class Scene
     {
         GameObject player = new GameObject("PLAYER");
         player.tag = "Player";
+        player.layer = 8;
         player.transform.position = new Vector3(0, 1, 0);
         Char_TP tp = player.AddComponent<Char_TP>();
         tp.walk = new AudioClip("walk");
@@ -143,6 +145,7 @@ public static class Scene
         box.size = size;
         box.center = new Vector3(0, size.y / 2, 0);
         box.isTrigger = trigger;
+        obj.layer = 8;
         return obj;
     }
 
