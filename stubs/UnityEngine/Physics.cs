@@ -78,7 +78,7 @@ namespace UnityEngine
         internal static RaycastHit[] Cast(Ray ray, float maxDistance, int layerMask, bool triggers) =>
             Engine.scene.Where(g => g.Live && (layerMask & 1 << g.layer) != 0).SelectMany(g => g.components.OfType<Collider>())
                 .Where(c => c.enabled && (triggers || !c.isTrigger))
-                .Select(c => new RaycastHit { collider = c, distance = c.Enter(ray) })
+                .Select(c => (collider: c, distance: c.Enter(ray)))
                 .Where(h => h.distance > 0 && h.distance <= maxDistance)
                 .Select(h => new RaycastHit { collider = h.collider, distance = h.distance, point = ray.origin + ray.direction * h.distance })
                 .OrderBy(h => h.distance).ToArray();
