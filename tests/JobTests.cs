@@ -227,14 +227,25 @@ public class JobTests
         box.tag = "Car";
         box.transform.position = car.transform.position;
         box.transform.parent = car.transform;
-        List<float> speeds = new List<float>();
-        for (int i = 0; i < 1500; i++)
+        List<float> Speeds(int frames)
         {
-            Run(1);
-            speeds.Add(Car(0).speed);
+            List<float> speeds = new List<float>();
+            for (int i = 0; i < frames; i++)
+            {
+                Run(1);
+                speeds.Add(Car(0).speed);
+            }
+            return speeds;
         }
+        List<float> speeds = Speeds(1500);
         Assert.Contains(0f, speeds);
         Assert.Contains(8f, speeds.SkipWhile(s => s != 0));
+
+        car.SetActive(false);
+        Run(1);
+        car.SetActive(true);
+        Car(0).StartCar();
+        Assert.Contains(0f, Speeds(500));
     }
 
     [Fact]

@@ -95,7 +95,7 @@ namespace UnityEngine
                 Call(b, message);
         }
 
-        static void Call(MonoBehaviour b, string message, params object[] args)
+        internal static void Call(MonoBehaviour b, string message, params object[] args)
         {
             MethodInfo m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m == null || !b.gameObject.Live) return;

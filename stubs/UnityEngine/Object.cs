@@ -49,7 +49,12 @@ namespace UnityEngine
         internal override bool Dead => destroyed;
         internal bool Live => inScene && activeSelf && (transform.parent == null || transform.parent.gameObject.Live);
 
-        public void SetActive(bool value) => activeSelf = value;
+        public void SetActive(bool value)
+        {
+            if (!value && Live)
+                foreach (MonoBehaviour b in transform.GetComponentsInChildren<MonoBehaviour>()) Engine.Call(b, "OnDisable");
+            activeSelf = value;
+        }
 
         public T AddComponent<T>() where T : Component, new()
         {
