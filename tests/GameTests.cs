@@ -7,10 +7,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of shared/jobs.md, then the rules they rest on, all on the example's scene.</summary>
-public class JobTests
+/// <summary>The game's behaviour and the rules it rests on, all on the example's scene.</summary>
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Control.Pause = Control.Jump = false;
         Control.Energy = 100;
